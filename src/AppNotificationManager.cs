@@ -1,0 +1,9 @@
+namespace AppNotificationManager
+{
+    public enum NotificationCategory
+    {
+        None,
+        TwentySecondsNotification,
+        AlwaysOnNotification
+    }
+}
