@@ -1,0 +1,6 @@
+namespace AppEventLog
+{
+  public class HyperlinkedLogEntry
+  {
+  }
+}
