@@ -201,8 +201,6 @@ namespace AppNotificationManager
 
         if (Enabled)
           DisplayNotification();
-
-        resetEvent.Reset();
       }
     }
 
@@ -227,7 +225,7 @@ namespace AppNotificationManager
           if (currentNotification.Category == NotificationCategory.AlwaysOnNotification)
           {
             if (twentySecondsNotifications.Count > 0 ||
-                currentNotification.GetType() == typeof(AudioAlarmStartedNotification))
+                currentNotification.GetType() == typeof(AudioAlarmStartedNotification) && onScreenNotifications.Count > 0)
             {
               shouldDisplayRecalledNotification = true;
               recalledNotification = currentNotification;
@@ -240,6 +238,8 @@ namespace AppNotificationManager
                 taskToDisplay = (Notification)onScreenNotifications.Dequeue();
               }
             }
+            else
+              return false; //An always-on notification stays on the screen until it is closed or pre-empted
           }
         }
       }
@@ -250,7 +250,7 @@ namespace AppNotificationManager
 
       do
       {
-        if (taskToDisplay == null) // this part should eventually be executed...
+        if (taskToDisplay == null || taskToDisplay.IsIssueResolved()) // this part should eventually be executed...
           taskToDisplay = GetNextTaskToDisplay();
       }
       while (taskToDisplay != null && taskToDisplay.IsIssueResolved());
@@ -260,7 +260,6 @@ namespace AppNotificationManager
         return false;
 
       notificationDisplaying = true;
-      OnShowNotificationRequested(new ShowNotificationRequestedEventArgs(taskToDisplay));
       bool lockTaken2 = false;
       try
       {
@@ -271,6 +270,7 @@ namespace AppNotificationManager
       {
         if (lockTaken2) Monitor.Exit(lockObj);
       }
+      OnShowNotificationRequested(new ShowNotificationRequestedEventArgs(taskToDisplay));
       return true;
     }
 
