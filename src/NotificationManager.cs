@@ -68,7 +68,7 @@ namespace AppNotificationManager
       if (Enabled == false) return false;
       if (notification == null) throw new ArgumentNullException("notification");
       if (notification.QueueDuplicateNotification == false)
-        if (IsNotificationOfTypeIsAlreadyQueued(notification.GetType(), notification.Category)) return false;
+        if (IsNotificationOfTypeAlreadyQueued(notification.GetType(), notification.Category)) return false;
 
       switch (notification.Category)
       {
@@ -125,7 +125,7 @@ namespace AppNotificationManager
       resetEvent.Set();
     }
 
-    private static bool IsNotificationOfTypeIsAlreadyQueued(Type type, NotificationCategory category)
+    private static bool IsNotificationOfTypeAlreadyQueued(Type type, NotificationCategory category)
     {
       //Check if notification is already being displayed
       switch (category)
