@@ -11,14 +11,14 @@ namespace AppNotificationManager.Notifications
       FolderPath = folderPath;
     }
 
-    private string _aFolderPath;
+    private string _folderPath;
 
     public string FolderPath
     {
-      get { return _aFolderPath; }
+      get { return _folderPath; }
       private set
       {
-        _aFolderPath = value;
+        _folderPath = value;
       }
     }
 
